@@ -101,6 +101,7 @@ namespace iRacingLights
                     {
                         j = 1;
                         while (bright[i + j] == 255 && i + j != 999) j++;
+                        if (bright[i + j] == 255) break;
                         value = bright[i + j];
                         incr = (value - bright[i]) / j;
                         for (over = 1; over <= j; over++) bright[i + over] = (byte)(bright[i] + incr * over);
