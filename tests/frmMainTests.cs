@@ -39,6 +39,7 @@ namespace iRacingLights.Tests
                 lights.Kill();
                 lights.WaitForExit();
             }
+            Get<SerialPort>("SP").Close();
             form.Dispose();
         }
 
@@ -85,8 +86,14 @@ namespace iRacingLights.Tests
                 }
             };
             answer.Start();
-            Call(button + "_Click", EventArgs.Empty);
-            answer.Dispose();
+            try
+            {
+                Call(button + "_Click", EventArgs.Empty);
+            }
+            finally
+            {
+                answer.Dispose();
+            }
         }
 
         string SaveLights()
@@ -97,6 +104,8 @@ namespace iRacingLights.Tests
             Key('9');
             CarAt(0.95);
             Key('3');
+            CarAt(0.9905);
+            Key('4');
             Call("cmbStart_Click", EventArgs.Empty);
             ClickAnswering("cmbSave", Get<SaveFileDialog>("sfd"), path);
             return path;
@@ -145,6 +154,8 @@ namespace iRacingLights.Tests
             CarAt(0.25);
             Call("cmbStart_Click", EventArgs.Empty);
             Key('5');
+            File.Delete(Telemetry);
+            Tick();
             CarAt(0.5);
             Key('x');
             Key('9');
@@ -165,7 +176,9 @@ namespace iRacingLights.Tests
             Assert.Equal(1000, lines.Length);
             Assert.All(lines.Take(930), line => Assert.Equal("0", line));
             Assert.Equal(Enumerable.Range(0, 21).Select(i => (90 - 3 * i).ToString()), lines.Skip(930).Take(21));
-            Assert.All(lines.Skip(951), line => Assert.Equal("0", line));
+            // 30 to 40 over 40 positions climbs a quarter a position
+            Assert.Equal(Enumerable.Range(1, 40).Select(i => Math.Round(30 + i / 4.0).ToString()), lines.Skip(951).Take(40));
+            Assert.All(lines.Skip(991), line => Assert.Equal("0", line));
         }
 
         [Fact]
@@ -173,10 +186,17 @@ namespace iRacingLights.Tests
         {
             string path = SaveLights();
             CarAt(0.9375);
+            // with no controller on COM3 the load fails, and the next tick writes nothing to the closed port
+            File.Delete("COM3");
+            Assert.Throws<TargetInvocationException>(() => ClickAnswering("cmbLoad", Get<OpenFileDialog>("ofd"), path));
+            Tick();
+            Call("cmbLoad_Click", EventArgs.Empty);
             LoadLights(path);
+            File.Delete(Telemetry);
             Tick();
-            Tick();
+            CarAt(0.9375);
             Assert.Equal("Connected to the iRacing API - @ 937 - Up and running!", Status);
+            Assert.False(Get<Button>("cmbStart").Enabled);
             // lines 937 and 938 hold 69 and 66: (176 + 0.5 * (168 - 176)) * 1.1
             Assert.Equal(new[] { 189 }, Received());
 

@@ -28,13 +28,14 @@ namespace iRacingLights
         {
             if(sdk.IsConnected())
             {
-                if(cmbStart.Enabled==false) cmbStart.Enabled = true;
+                if(cmbStart.Enabled==false && cmbLoad.Text=="Load light file...") cmbStart.Enabled = true;
+                if(status==0 && isloaded!="") status = isloaded==" - Capturing" ? 2 : 1;
                 pct=Convert.ToDouble(sdk.GetData("LapDistPct"))*1000;
                 current = Convert.ToInt16(Math.Truncate(pct));
                 lblStatus.Text = "Connected to the iRacing API - @ " + current + isloaded;
                 if(status==1) {
-                    if (current < 999) send[0] = Convert.ToByte((bright[current] + (pct - current) * (bright[current + 1] - bright[current]))*1.1);
-                    else send[0] = Convert.ToByte(bright[current] + (pct - current) * (bright[0] - bright[current]));
+                    if (current < 999) send[0] = Convert.ToByte(Math.Min(255, (bright[current] + (pct - current) * (bright[current + 1] - bright[current]))*1.1));
+                    else send[0] = Convert.ToByte(Math.Min(255, (bright[current] + (pct - current) * (bright[0] - bright[current]))*1.1));
                     if (send[0]!=oldsend)
                     {
                         SP.Write(send, 0, 1);
@@ -91,7 +92,8 @@ namespace iRacingLights
 
         private void InterpolateValues()
         {
-            int i, j = 0, over, incr, value = 0;
+            int i, j = 0, over, value = 0;
+            double incr;
 
             for (i = 0; i < 1000; i++)
             {
@@ -103,8 +105,8 @@ namespace iRacingLights
                         while (bright[i + j] == 255 && i + j != 999) j++;
                         if (bright[i + j] == 255) break;
                         value = bright[i + j];
-                        incr = (value - bright[i]) / j;
-                        for (over = 1; over <= j; over++) bright[i + over] = (byte)(bright[i] + incr * over);
+                        incr = (double)(value - bright[i]) / j;
+                        for (over = 1; over <= j; over++) bright[i + over] = Convert.ToByte(bright[i] + incr * over);
                         bright[i + j] = (byte)value;
                         i = i + j - 1;
                     }
@@ -171,8 +173,8 @@ namespace iRacingLights
                     lines = File.ReadLines(ofd.FileName).ToArray();
                     for (i = 0; i < 1000; i++) 
                         bright[i] = Convert.ToByte(Convert.ToInt16(lines[i])*2.55);
-                    status = 1;
                     SP.Open();
+                    status = 1;
                     isloaded = " - Up and running!";
                 }
                 
