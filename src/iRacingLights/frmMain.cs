@@ -18,7 +18,7 @@ namespace iRacingLights
         byte oldsend;
         int current;
         int status;
-        string isloaded;
+        string statusSuffix;
         public frmMain()
         {
             InitializeComponent();
@@ -29,10 +29,10 @@ namespace iRacingLights
             if(sdk.IsConnected())
             {
                 if(cmbStart.Enabled==false && cmbLoad.Text=="Load light file...") cmbStart.Enabled = true;
-                if(status==0 && isloaded!="") status = isloaded==" - Capturing" ? 2 : 1;
+                if(status==0 && statusSuffix!="") status = statusSuffix==" - Capturing" ? 2 : 1;
                 pct=Convert.ToDouble(sdk.GetData("LapDistPct"))*1000;
                 current = Convert.ToInt16(Math.Truncate(pct));
-                lblStatus.Text = "Connected to the iRacing API - @ " + current + isloaded;
+                lblStatus.Text = "Connected to the iRacing API - @ " + current + statusSuffix;
                 if(status==1) {
                     if (current < 999) send[0] = Convert.ToByte(Math.Min(255, (bright[current] + (pct - current) * (bright[current + 1] - bright[current]))*1.1));
                     else send[0] = Convert.ToByte(Math.Min(255, (bright[current] + (pct - current) * (bright[0] - bright[current]))*1.1));
@@ -67,7 +67,7 @@ namespace iRacingLights
                 bright[i] = 255;
             status = 0;
             oldsend = 0;
-            isloaded = "";
+            statusSuffix = "";
         }
 
         private void frmMain_FormClosing(object sender, FormClosingEventArgs e)
@@ -121,7 +121,7 @@ namespace iRacingLights
             {
                 for(i=0;i<1000;i++) bright[i]=255;
                 lstRec.Items.Clear();
-                isloaded = " - Capturing";
+                statusSuffix = " - Capturing";
                 cmbStart.Text = "Stop capturing";
                 cmbLoad.Enabled = false;
                 cmbSave.Enabled = false;
@@ -129,7 +129,7 @@ namespace iRacingLights
             }
             else
             {
-                isloaded = "";
+                statusSuffix = "";
                 cmbStart.Text = "Start capturing";
                 cmbSave.Enabled = true;
                 cmbLoad.Enabled = true;
@@ -175,7 +175,7 @@ namespace iRacingLights
                         bright[i] = Convert.ToByte(Convert.ToInt16(lines[i])*2.55);
                     SP.Open();
                     status = 1;
-                    isloaded = " - Up and running!";
+                    statusSuffix = " - Up and running!";
                 }
                 
             }
@@ -185,7 +185,7 @@ namespace iRacingLights
                 cmbSave.Enabled = false;
                 cmbStart.Enabled = true;
                 status = 0;
-                isloaded = "";
+                statusSuffix = "";
                 if(SP.IsOpen==true) {
                     send[0] = 0;
                     SP.Write(send,0,1);
